@@ -5,6 +5,7 @@ public class End : MonoBehaviour
 {
     public Sprite golemIcon;
     float timer;
+    bool triggered;
 
     void Start()
     {
@@ -17,9 +18,9 @@ public class End : MonoBehaviour
     void Update()
     {
         timer -= Time.deltaTime;
-        // Nothing clears the timer, so every later frame starts another fade.
-        if (timer < 0)
+        if (timer < 0 && !triggered)
         {
+            triggered = true;
             UI.Instance.FadeOutScene().OnComplete(() => 
             {
                 Application.Quit();
