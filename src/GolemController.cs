@@ -178,8 +178,9 @@ public class GolemController : MonoBehaviour
                 {
                     FollowPlayer();
                 }
-                // Before the first bond, watching lasts until awareness is lost.
-                if (giveUpWatchTimer < 0 && flags.GolemBondLevel > 0)
+                // Before the first bond, watching lasts until awareness is lost; a watch begun
+                // without awareness, as after a fear, times out.
+                if (giveUpWatchTimer < 0 && (flags.GolemBondLevel > 0 || !awareOfPlayer))
                 {
                     Debug.Log("Golem giving up watching player!");
                     EatOrMove();
@@ -265,7 +266,7 @@ public class GolemController : MonoBehaviour
         }
         else if (trigger.ForceEat)
         {
-            TryFindFoodAndEat(trigger.EatDistance);
+            TryFindFoodAndEat(trigger.EatDistance, true);
         }
         else if (trigger.ForceFear)
         {
@@ -460,16 +461,16 @@ public class GolemController : MonoBehaviour
         idleTimer = Random.Range(minIdleTime, maxIdleTime);
     }
 
-    bool TryFindFoodAndEat(float distance)
+    bool TryFindFoodAndEat(float distance, bool force = false)
     {
         var layerMask = LayerMask.GetMask("EatingSpot");
         var colliders = Physics.OverlapSphere(transform.position, distance, layerMask);
 
         if (colliders.Length > 0)
         {
-            // After a wander the golem always eats if a spot is in range; after eating it eats
-            // again only with eatChance.
-            if (Random.value < eatChance || !ateLast)
+            // After a wander, or when forced, the golem always eats if a spot is in range; after
+            // eating it eats again only with eatChance.
+            if (force || Random.value < eatChance || !ateLast)
             {
                 var foodSpot = colliders.RandomElement().transform;
                 SeekFood(foodSpot.position);
