@@ -31,13 +31,12 @@ public class CameraController : MonoBehaviour
         // 20.
         var targetDistance = Mathf.Lerp(minDistance, maxDistance, golemDistanceZoom);
 
-        var dist = targetDistance;
         // The anchor moves at most golemPositionLerpAmount of the way toward the golem, so the
         // player stays near the centre of the frame.
         var anchor = Vector3.Lerp(playerTransform.position, golemTransform.position, golemDistanceZoom * golemPositionLerpAmount);
 
         // Uses the current forward vector, which is the rotation applied on the previous frame.
-        var pos = anchor - transform.forward * dist;
+        var pos = anchor - transform.forward * targetDistance;
         transform.position = Vector3.SmoothDamp(transform.position, pos, ref velocity, smoothness);
         
         // Rotation is fixed from rotationEuler; only the position follows the targets.
