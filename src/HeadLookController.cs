@@ -29,7 +29,6 @@ public class HeadLookController : MonoBehaviour
         // the gap.
         var lerpStep = Time.deltaTime * rotationDamping;
         var nextRotation = Quaternion.Slerp(previous, targetRotation, lerpStep);
-        previous = nextRotation;
         // Writing the value back after the animator pose smooths the movement toward the target
         // instead of snapping to it.
         head.rotation = previous = nextRotation;
